@@ -1,0 +1,57 @@
+namespace Lornevia.FormsAndControls
+{
+    using System.Windows;
+    using System.Windows.Input;
+    using Lornevia.ScreenManagement.WindowManager.CommandUtilities;
+    using Lornevia.CommonAndInterfaces.Utility;
+    using System.Windows.Controls;
+
+    /// <summary>
+    /// Edit command that sets a command model for handling the execution and query sequences.
+    /// </summary>
+    public class EditCommand : CommandModel
+    {
+        /// <summary>
+        /// The view model whose EditSetting does the work when the command executes.
+        /// </summary>
+        private UserSettingViewModel viewModel;
+
+        /// <summary>
+        /// Edit command that uses the UserSettingViewModel to execute it.
+        /// </summary>
+        /// <param name="viewModel">View model for UserSettingsView</param>
+        public EditCommand(UserSettingViewModel viewModel)
+        {
+            this.viewModel = viewModel;
+        }
+
+        /// <summary>
+        /// When a control is queried for a command, the OnQueryEnabled is called. This 
+        /// result of this function validates whether a control connected to this command is
+        /// to be enabled or disabled. Force this function always to return true
+        /// </summary>
+        /// <param name="sender">The object which performs the command</param>
+        /// <param name="e">Event arguments containing a flag, <see cref="CanExecuteRoutedEventArgs.CanExecute"/>,
+        /// which determine if a control should be enabled, together with a flag, <see cref="RoutedEventArgs.Handled"/>,
+        /// which tells other controls whether the result is used or not.</param>
+        public override void OnQueryEnabled(object sender, CanExecuteRoutedEventArgs e)
+        {
+            // Force command always to return true
+            e.CanExecute = true;
+            // Marked handled so enabling is left to EditIsEnabled rather than to command routing.
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// The execute function performes the edit command which makes the user able to change the setting name by opening up
+        /// a input form window.
+        /// </summary>
+        /// <param name="sender">The object which preforms the command</param>
+        /// <param name="e">Event object identifying the command which was edited</param>
+        public override void OnExecute(object sender, ExecutedRoutedEventArgs e)
+        {
+            // Edit setting
+            this.viewModel.EditSetting(Window.GetWindow(((Control)sender).Parent), Instantiator.CreateInputForm());
+        }
+    }
+}
