@@ -1,13 +1,8 @@
 using Lornevia.CommonAndInterfaces.Interop.ComponentManagement;
-using Lornevia.CommonAndInterfaces.Interop.Diagnostics;
-using Lornevia.CommonAndInterfaces.Interop.ManagedInterfaces;
-using Lornevia.CommonAndInterfaces.Interop.ObjectInterfaces;
-using Lornevia.CommonAndInterfaces.Interop.ParameterInterfaces;
 using Lornevia.CommonAndInterfaces.Interop.RemoteCommandManagement;
 using Lornevia.CommonAndInterfaces.Interop.StatusMessageManagement;
 using Lornevia.CommonAndInterfaces.Interop.StructuredParameterStorage;
 using Lornevia.CommonAndInterfaces.Interop.TransceiverManagement;
-using Lornevia.CommonAndInterfaces.Interop.WindowManager;
 using System;
 using System.ComponentModel;
 using System.Timers;
@@ -184,7 +179,7 @@ namespace Lornevia.FormsAndControls
         public void Reset()
         {
             this.message = null;
-            this.acked = false;
+            this.acked = null;
             this.application = null;
             this.source = null;
             this.content = null;

@@ -280,7 +280,7 @@ namespace Lornevia.FormsAndControls
         /// <param name="messageBoxForm">Message box asking the user to confirm the deletion</param>
         public void DeleteSetting(Window owner, IMessageBoxForm messageBoxForm)
         {
-            if (MessageBoxResult.Yes == messageBoxForm.Show(owner, Properties.Resources.DeleteSettingText, Properties.Resources.DeleteSettingCaption, MessageBoxButton.YesNo, MessageBoxImage.Exclamation))
+            if (MessageBoxResult.Yes == messageBoxForm.Show(owner, string.Format(Properties.Resources.DeleteSettingText, this.selectedSetting.Name), Properties.Resources.DeleteSettingCaption, MessageBoxButton.YesNo, MessageBoxImage.Exclamation))
             {
                 // The entry leaves the list before the file is removed; if no file is found only
                 // the list entry goes.
@@ -364,7 +364,7 @@ namespace Lornevia.FormsAndControls
                 {
                     IMessageBoxForm replaceForm = ConfirmInput == null ? new MessageBoxForm() : ConfirmInput;
 
-                    replaceResult = replaceForm.Show(owner, Properties.Resources.ReplaceExistingSetting, Properties.Resources.SettingCaption, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+                    replaceResult = replaceForm.Show(owner, string.Format(Properties.Resources.ReplaceExistingSetting, newSetting.Name), Properties.Resources.SettingCaption, MessageBoxButton.OKCancel, MessageBoxImage.Question);
 
                     // Declining the overwrite aborts the save completely, with no list change and
                     // no file write.

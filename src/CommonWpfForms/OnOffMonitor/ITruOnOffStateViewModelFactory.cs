@@ -1,5 +1,3 @@
-using System.Windows.Controls;
-
 using Lornevia.CommonAndInterfaces.ManagedInterfaces;
 
 namespace Lornevia.FormsAndControls.CommonWpfForms.OnOffMonitor
