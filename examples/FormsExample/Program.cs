@@ -4,6 +4,8 @@
 using System;
 using System.IO;
 using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Lornevia.CommonAndInterfaces.Interop.Parameter2;
 using Lornevia.CommonAndInterfaces.Interop.SounderOperationManagement;
 using Lornevia.CommonAndInterfaces.Interop.StateManager;
@@ -84,12 +86,24 @@ namespace Lornevia.FormsExample
         }
 
         /// <summary>
-        /// The parameters that the forms subscribe.
+        /// The parameters that the forms subscribe, and a screen copy in the folder of screen
+        /// copies.
         /// </summary>
         private static void DefineParameters(ParameterServer server, string dataRoot)
         {
             string screenCopies = Path.Combine(dataRoot, "ScreenCopies");
             Directory.CreateDirectory(screenCopies);
+
+            if (Directory.GetFiles(screenCopies, "*.jpg").Length == 0)
+            {
+                JpegBitmapEncoder encoder = new JpegBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(BitmapSource.Create(320, 240, 96, 96, PixelFormats.Gray8, null, new byte[320 * 240], 320)));
+
+                using (FileStream file = File.Create(Path.Combine(screenCopies, "Example screen copy.jpg")))
+                {
+                    encoder.Save(file);
+                }
+            }
 
             server.Define(Prefix + "StateManager/LastActivatedStateNames", "");
             server.Define(Prefix + "StateManager/ServerConnected", 0);

@@ -476,7 +476,7 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
 			if (portListString != null)
 			{
 				// Build list of available ports.
-				string[] AvailablePortsFromServer = portListString.Split(',');
+				string[] AvailablePortsFromServer = portListString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 				// Skip network ports, not supported by this function, and translate the remaining port strings
 				foreach (string port in AvailablePortsFromServer)

@@ -17,7 +17,9 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
         {
             /// <summary>An edit made through this proxy.</summary>
             Edit,
-            /// <summary>The server's value, when subscribed and as others change it.</summary>
+            /// <summary>The server's value, told once when the proxy subscribes.</summary>
+            Subscribed,
+            /// <summary>A change of the server's value made by others.</summary>
             EXTERNAL,
             /// <summary>The server refused a write.</summary>
             ParameterUpdateFalied
@@ -43,6 +45,7 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
         private string fullName;
         private IParameterServerDN server;
         private int cookie;
+        private bool subscribed;
         private object serverValue;
         private object pendingValue;
         private bool pending;
@@ -95,6 +98,7 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
             int errorCode;
             this.server = server;
             this.fullName = string.IsNullOrEmpty(prefix) ? this.name : prefix + "/" + this.name;
+            this.subscribed = false;
             server.Subscribe_r(this.fullName, this, out this.cookie, out errorCode);
         }
 
@@ -179,7 +183,8 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
             if (!this.writing)
             {
                 this.serverValue = this.ConvertValue(vPar);
-                this.Raise(ChangeType.EXTERNAL, this.serverValue);
+                this.Raise(this.subscribed ? ChangeType.EXTERNAL : ChangeType.Subscribed, this.serverValue);
+                this.subscribed = true;
             }
         }
 

@@ -1,6 +1,7 @@
 // Plain stand-in for the host's transceiver manager, a server that commands devices: there is no
 // network here, addresses are only values. Its creator gives it the transceivers that answer a
-// browse; the installed ones are read back from its configuration storage.
+// browse; the installed ones are read back from its configuration storage. An installed
+// transceiver is "Installed" while it answers and "Lost" while it does not.
 using System.Collections.Generic;
 using System.Globalization;
 using Lornevia.CommonAndInterfaces.Interop.Parameter2;
@@ -90,7 +91,7 @@ namespace Lornevia.Services
                     node.GetValue("EthernetAddress"),
                     node.GetValue("TransceiverSoftwareVersion"),
                     node.GetValue("MarketSegment"),
-                    "Installed",
+                    "Lost",
                     channels.ToArray()));
             }
         }
@@ -102,6 +103,11 @@ namespace Lornevia.Services
 
         public void EnumAvailableTransceivers(ref object enumerator)
         {
+            foreach (AvailableTransceiver transceiver in this.available)
+            {
+                transceiver.Installed = this.installed.Exists(installed => installed.EthernetAddress == transceiver.EthernetAddress);
+            }
+
             enumerator = this.available.ToArray();
         }
 
@@ -128,6 +134,7 @@ namespace Lornevia.Services
     public class AvailableTransceiver : ITransceiverAvailable
     {
         private IChannel[] channels;
+        private string status;
 
         public AvailableTransceiver(string type, string version, string ipAddress, string ethernetAddress, string softwareVersion, string marketSegment, string status, params IChannel[] channels)
         {
@@ -137,7 +144,7 @@ namespace Lornevia.Services
             this.EthernetAddress = ethernetAddress;
             this.SoftwareVersion = softwareVersion;
             this.MarketSegment = marketSegment;
-            this.Status = status;
+            this.status = status;
             this.channels = channels;
         }
 
@@ -147,7 +154,16 @@ namespace Lornevia.Services
         public string EthernetAddress { get; private set; }
         public string SoftwareVersion { get; set; }
         public string MarketSegment { get; private set; }
-        public string Status { get; private set; }
+
+        /// <summary>
+        /// Set by the manager for a found transceiver that is installed.
+        /// </summary>
+        public bool Installed { get; set; }
+
+        public string Status
+        {
+            get { return this.Installed ? "Installed" : this.status; }
+        }
 
         public string Identity
         {
