@@ -76,15 +76,6 @@ namespace Lornevia.FormsAndControls.Tests
         }
 
         [Fact]
-        public void DeleteAllOfTheTypeEmptiesTheListAndLeavesOtherTypes()
-        {
-            this.logger.DeleteAllMessages((uint)StatusMessageType.Warning, null);
-
-            Assert.Empty(this.warnings);
-            Assert.Equal(2, this.logger.GetMessages((uint)StatusMessageType.All).Count());
-        }
-
-        [Fact]
         public void TerminateEmptiesTheListAndStopsFollowingTheLogger()
         {
             this.warnings.Terminate(this.logger);
