@@ -65,6 +65,7 @@ namespace Lornevia.FormsExample
                 case "TransceiverInstallation":
                     return Run(application, new TransceiverInstallation(), host);
                 case "SnapShots":
+                    MakeScreenCopy(Path.Combine(dataRoot, "ScreenCopies"));
                     IComponentInfo panel = new SnapShotAdm();
                     Window window = new Window { Title = "Screen copies", Content = panel, Width = 800, Height = 600 };
                     panel.AcquireServices(host);
@@ -86,24 +87,12 @@ namespace Lornevia.FormsExample
         }
 
         /// <summary>
-        /// The parameters that the forms subscribe, and a screen copy in the folder of screen
-        /// copies.
+        /// The parameters that the forms subscribe.
         /// </summary>
         private static void DefineParameters(ParameterServer server, string dataRoot)
         {
             string screenCopies = Path.Combine(dataRoot, "ScreenCopies");
             Directory.CreateDirectory(screenCopies);
-
-            if (Directory.GetFiles(screenCopies, "*.jpg").Length == 0)
-            {
-                JpegBitmapEncoder encoder = new JpegBitmapEncoder();
-                encoder.Frames.Add(BitmapFrame.Create(BitmapSource.Create(320, 240, 96, 96, PixelFormats.Gray8, null, new byte[320 * 240], 320)));
-
-                using (FileStream file = File.Create(Path.Combine(screenCopies, "Example screen copy.jpg")))
-                {
-                    encoder.Save(file);
-                }
-            }
 
             server.Define(Prefix + "StateManager/LastActivatedStateNames", "");
             server.Define(Prefix + "StateManager/ServerConnected", 0);
@@ -123,6 +112,23 @@ namespace Lornevia.FormsExample
             server.Define(Prefix + "TransceiverMgr/ReinitializeCommunication", 0);
             server.Define(Prefix + "RemoteCommandDispatcher/AvailableIPAddresses", "127.0.0.1,");
             server.Define(Prefix + "WindowManager/SnapShotFolder", screenCopies);
+        }
+
+        /// <summary>
+        /// Puts a screen copy in the folder of screen copies when it has none.
+        /// </summary>
+        private static void MakeScreenCopy(string screenCopies)
+        {
+            if (Directory.GetFiles(screenCopies, "*.jpg").Length == 0)
+            {
+                JpegBitmapEncoder encoder = new JpegBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(BitmapSource.Create(320, 240, 96, 96, PixelFormats.Gray8, null, new byte[320 * 240], 320)));
+
+                using (FileStream file = File.Create(Path.Combine(screenCopies, "Example screen copy.jpg")))
+                {
+                    encoder.Save(file);
+                }
+            }
         }
 
         /// <summary>

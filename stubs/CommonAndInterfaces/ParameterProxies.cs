@@ -80,7 +80,6 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
         {
             if (this.pending)
             {
-                this.pending = false;
                 this.Write(this.pendingValue);
             }
         }
