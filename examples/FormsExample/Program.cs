@@ -28,8 +28,9 @@ namespace Lornevia.FormsExample
         private const string Prefix = "local/";
 
         /// <summary>
-        /// Opens the form named by the first argument: UserSettings, StatusMessages (then a
-        /// StatusMessageType), Replay, Synchronization, TransceiverInstallation or SnapShots.
+        /// Opens the form named by the first argument: UserSettings (then Client, for a client
+        /// station connected to a server), StatusMessages (then a StatusMessageType), Replay,
+        /// Synchronization, TransceiverInstallation or SnapShots.
         /// </summary>
         [STAThread]
         public static int Main(string[] args)
@@ -37,12 +38,13 @@ namespace Lornevia.FormsExample
             string formName = args.Length > 0 ? args[0] : "UserSettings";
             string dataRoot = Path.Combine(AppContext.BaseDirectory, "ExampleData");
             HostServiceProvider host = new HostServiceProvider(AppContext.BaseDirectory, dataRoot);
+            bool client = formName == "UserSettings" && args.Length > 1 && args[1] == "Client";
             ParameterServer server = new ParameterServer();
             server.Site = host;
-            DefineParameters(server, dataRoot);
+            DefineParameters(server, dataRoot, client);
 
             host.AddService(typeof(IParameterServerDN), server);
-            host.AddService(typeof(IStateFileManager2), CreateStateManager(server, dataRoot));
+            host.AddService(typeof(IStateFileManager2), CreateStateManager(server, dataRoot, client));
             host.AddService(typeof(IStatusMessageLogger), CreateLogger());
             host.AddService(typeof(ITransceiverManager), CreateTransceiverManager(server));
             host.AddService(typeof(ISounderOperationControl), new SounderOperationControl(server, Prefix + "OperationControl/"));
@@ -73,7 +75,7 @@ namespace Lornevia.FormsExample
                     return application.Run(window);
             }
 
-            Console.Error.WriteLine("Unknown form '" + formName + "': UserSettings, StatusMessages [type], Replay, Synchronization, TransceiverInstallation or SnapShots.");
+            Console.Error.WriteLine("Unknown form '" + formName + "': UserSettings [Client], StatusMessages [type], Replay, Synchronization, TransceiverInstallation or SnapShots.");
             return 1;
         }
 
@@ -87,15 +89,15 @@ namespace Lornevia.FormsExample
         }
 
         /// <summary>
-        /// The parameters that the forms subscribe.
+        /// The parameters that the forms subscribe; on a client, the server is connected.
         /// </summary>
-        private static void DefineParameters(ParameterServer server, string dataRoot)
+        private static void DefineParameters(ParameterServer server, string dataRoot, bool client)
         {
             string screenCopies = Path.Combine(dataRoot, "ScreenCopies");
             Directory.CreateDirectory(screenCopies);
 
             server.Define(Prefix + "StateManager/LastActivatedStateNames", "");
-            server.Define(Prefix + "StateManager/ServerConnected", 0);
+            server.Define(Prefix + "StateManager/ServerConnected", client ? 1 : 0);
             server.Define(Prefix + "StatusMessageLogger/MuteAllMessageSound", 0);
             server.Define(Prefix + "StatusMessageLogger/NoMessageDialogPopup", 0);
             server.Define(Prefix + "OperationControl/MainOperation", "Normal");
@@ -115,14 +117,24 @@ namespace Lornevia.FormsExample
         }
 
         /// <summary>
-        /// Puts a screen copy in the folder of screen copies when it has none.
+        /// Puts a screen copy, a grey ramp with its thumbnail embedded, in the folder of screen
+        /// copies when it has none: the panel lists each copy by its thumbnail.
         /// </summary>
         private static void MakeScreenCopy(string screenCopies)
         {
             if (Directory.GetFiles(screenCopies, "*.jpg").Length == 0)
             {
+                byte[] pixels = new byte[320 * 240];
+
+                for (int index = 0; index < pixels.Length; index++)
+                {
+                    pixels[index] = (byte)((index % 320 + index / 320) * 255 / 558);
+                }
+
+                BitmapSource source = BitmapSource.Create(320, 240, 96, 96, PixelFormats.Gray8, null, pixels, 320);
+                BitmapSource thumbnail = new TransformedBitmap(source, new ScaleTransform(0.25, 0.25));
                 JpegBitmapEncoder encoder = new JpegBitmapEncoder();
-                encoder.Frames.Add(BitmapFrame.Create(BitmapSource.Create(320, 240, 96, 96, PixelFormats.Gray8, null, new byte[320 * 240], 320)));
+                encoder.Frames.Add(BitmapFrame.Create(source, thumbnail, null, null));
 
                 using (FileStream file = File.Create(Path.Combine(screenCopies, "Example screen copy.jpg")))
                 {
@@ -132,11 +144,17 @@ namespace Lornevia.FormsExample
         }
 
         /// <summary>
-        /// A state manager whose user and factory folders hold a setting each the first time.
+        /// A state manager whose user and factory folders hold a setting each the first time; on a
+        /// client, the server's states lie in a folder of their own.
         /// </summary>
-        private static StateManager CreateStateManager(ParameterServer server, string dataRoot)
+        private static StateManager CreateStateManager(ParameterServer server, string dataRoot, bool client)
         {
             StateManager stateManager = new StateManager(server, Prefix, dataRoot, "Settings", "FactorySettings");
+
+            if (client)
+            {
+                stateManager.ServerFolder = Path.Combine(dataRoot, "ServerSettings");
+            }
             string factoryFolder = Path.Combine(dataRoot, "FactorySettings");
 
             if (!Directory.Exists(factoryFolder))

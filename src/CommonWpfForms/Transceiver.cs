@@ -13,7 +13,7 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
         public delegate void InstallationChangedEventHandler(object sender, EventArgs e);
 
         /// <summary>
-        /// Raised when the transducer of one of its channels changes.
+        /// Raised when the transducer of one of its channels or its IP address changes.
         /// </summary>
         public event InstallationChangedEventHandler OnInstallationChanged;
 
@@ -67,7 +67,15 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
         public string IPAddress
         {
             get { return this.ipAddress; }
-            set { this.ipAddress = value; Notify("IPAddress"); }
+            set
+            {
+                bool changed = this.ipAddress != value;
+                this.ipAddress = value;
+                Notify("IPAddress");
+
+                if (changed && OnInstallationChanged != null)
+                    OnInstallationChanged(this, EventArgs.Empty);
+            }
         }
 
         public string SoftwareVersion
@@ -96,11 +104,32 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
         }
 
         /// <summary>
-        /// Takes the live information of the same transceiver found on the network.
+        /// Takes the live information of the same transceiver found on the network, and the
+        /// channels it has that this one does not hold (by ChannelId), in the found order, since
+        /// the configuration numbers the channels by their position.
         /// </summary>
         /// <param name="found">The transceiver as found</param>
         public void Merge(Transceiver found)
         {
+            List<Channel> channels = new List<Channel>();
+
+            foreach (Channel foundChannel in found.ChannelList)
+            {
+                Channel channel = this.channelList.Find(own => own.ChannelId == foundChannel.ChannelId);
+
+                if (channel == null)
+                {
+                    channel = foundChannel;
+                    channel.OnInstallationChanged += new Channel.InstallationChangedEventHandler(channel_OnInstallationChanged);
+                }
+
+                channels.Add(channel);
+            }
+
+            // Its own channels that were not found stay, after the found ones.
+            channels.AddRange(this.channelList.FindAll(own => !channels.Contains(own)));
+            this.channelList = channels;
+
             this.version = found.Version;
             this.marketSegment = found.MarketSegment;
             this.status = found.Status;
@@ -108,6 +137,7 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
             Notify("Version");
             Notify("MarketSegment");
             Notify("Status");
+            Notify("ChannelList");
         }
 
         private void channel_OnInstallationChanged(object sender, EventArgs e)

@@ -38,39 +38,21 @@ namespace Lornevia.Services
     }
 
     /// <summary>
-    /// Gives each key as its own text (there are no translation tables here) and tells its users
-    /// when the language changes.
+    /// Gives each key as its own text: there are no translation tables here, and the language
+    /// never changes.
     /// </summary>
     public class LanguageManager : ILanguageManager
     {
-        private List<ILanguageUser> users = new List<ILanguageUser>();
-        private string language = "English";
-
-        public string Language
-        {
-            get
-            {
-                return this.language;
-            }
-            set
-            {
-                this.language = value;
-
-                foreach (ILanguageUser user in this.users.ToArray())
-                {
-                    user.OnLanguageChanged(this, EventArgs.Empty);
-                }
-            }
-        }
-
         public string GetString(string section, string key)
         {
             return key;
         }
 
+        /// <summary>
+        /// Keeps nothing: with one language, no user is ever told of a change.
+        /// </summary>
         public void Advice(ILanguageUser user)
         {
-            this.users.Add(user);
         }
     }
 
