@@ -155,6 +155,7 @@ namespace Lornevia.FormsExample
             {
                 stateManager.ServerFolder = Path.Combine(dataRoot, "ServerSettings");
             }
+
             string factoryFolder = Path.Combine(dataRoot, "FactorySettings");
 
             if (!Directory.Exists(factoryFolder))
