@@ -3,6 +3,7 @@ using Lornevia.CommonAndInterfaces.Interop.RemoteCommandManagement;
 using Lornevia.CommonAndInterfaces.Interop.StatusMessageManagement;
 using Lornevia.CommonAndInterfaces.Interop.StructuredParameterStorage;
 using Lornevia.CommonAndInterfaces.Interop.TransceiverManagement;
+using Lornevia.CommonAndInterfaces.Utility.Logging;
 using System;
 using System.ComponentModel;
 using System.Timers;
@@ -203,10 +204,12 @@ namespace Lornevia.FormsAndControls
         internal void Acknowledge(IStatusMessageLogger logger)
         {
             try{
-                // Any failure is swallowed. Acked is not changed here and only changes through its
-                // setter.
+                // A failure is logged. Acked is not changed here and only changes through its
+                // setter, so a message that failed stays shown as unacknowledged.
                 logger.AcknowledgeMessage(this.message);
-            }catch(Exception){}
+            }catch(Exception e){
+                MsgLog.LogErrorMessage("Failed to acknowledge status message " + this.id + ": " + e.Message);
+            }
         }
 
         internal void Delete(IStatusMessageLogger logger)

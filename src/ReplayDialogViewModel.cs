@@ -316,12 +316,13 @@ namespace Lornevia.FormsAndControls
             if (iList == null) { return; }
             if (iList.Count == 0) { return; }
 
-            //convert the list, to know first element in selected files.
+            //convert the list, in the order of the file list, to know first element in selected files.
             List<FileListEntry> entryList = new List<FileListEntry>();
             foreach (FileListEntry entry in iList)
             {
                 entryList.Add(entry);
             }
+            entryList.Sort((a, b) => ListOfFiles.IndexOf(a).CompareTo(ListOfFiles.IndexOf(b)));
 
             // Only the position of the first selected entry is checked; when it is already at the
             // top, nothing moves at all.
@@ -334,8 +335,8 @@ namespace Lornevia.FormsAndControls
             foreach (FileListEntry entry in entryList)
             {
                 lastIndexUsed = ListOfFiles.IndexOf(entry);
-                // Entries are moved in the order they were selected. SelectedFileIndex ends at the
-                // last entry that moved.
+                // Entries are moved top-first, each into the place of the entry above them.
+                // SelectedFileIndex ends at the last entry that moved.
                 if (lastIndexUsed > 0) //if the first entry is actually at index=0 we should not do anything
                 {
                     this.ListOfFiles.Remove(entry);
@@ -353,12 +354,13 @@ namespace Lornevia.FormsAndControls
             if (iList == null) { return; }
             if (iList.Count == 0) { return; }
 
-            //convert the list, to know last element in selected files.
+            //convert the list, in the order of the file list, to know last element in selected files.
             List<FileListEntry> entryList = new List<FileListEntry>();
             foreach (FileListEntry entry in iList)
             {
                 entryList.Add(entry);
             }
+            entryList.Sort((a, b) => ListOfFiles.IndexOf(a).CompareTo(ListOfFiles.IndexOf(b)));
 
             int firstSelectedIndex = ListOfFiles.IndexOf(entryList[entryList.Count - 1]);
 
@@ -368,7 +370,9 @@ namespace Lornevia.FormsAndControls
 
             int lastIndexUsed = 0;
 
-            //go through the selected files and move down the files.
+            //go through the selected files from the bottom up and move down the files, so that no
+            //file moves into the place of another selected one.
+            entryList.Reverse();
             foreach (FileListEntry entry in entryList)
             {
                 lastIndexUsed = ListOfFiles.IndexOf(entry);

@@ -294,6 +294,13 @@ namespace Lornevia.FormsAndControls
                 {
                     FileDelete(settingPath);
                 }
+
+                // Nothing is selected once the setting is gone, so Edit, Delete and Activate are
+                // off until another setting is selected.
+                this.selectedSetting = null;
+                ActivateIsEnabled = false;
+                EditIsEnabled = false;
+                DeleteIsEnabled = false;
             }
         }
 
@@ -309,6 +316,28 @@ namespace Lornevia.FormsAndControls
             string oldName = this.selectedSetting.Name;
 
             Setting editedSetting = ChangeSetting(owner, this.selectedSetting, settingForm);
+
+            // A new name that another user setting has replaces that setting, as a save does, once
+            // the user confirms it; declining leaves both as they are.
+            Setting existingSetting = editedSetting == null || editedSetting == this.selectedSetting ? null : UserSettingNameExist(editedSetting);
+
+            if (existingSetting != null)
+            {
+                IMessageBoxForm replaceForm = ConfirmInput == null ? new MessageBoxForm() : ConfirmInput;
+
+                if (replaceForm.Show(owner, string.Format(Properties.Resources.ReplaceExistingSetting, editedSetting.Name), Properties.Resources.SettingCaption, MessageBoxButton.OKCancel, MessageBoxImage.Question) != MessageBoxResult.OK)
+                {
+                    return;
+                }
+
+                UserSettings.Remove(existingSetting);
+                string existingSettingPath = GetFullSettingPath(existingSetting.Name, false);
+
+                if (FileExists(existingSettingPath))
+                {
+                    FileDelete(existingSettingPath);
+                }
+            }
 
             if (editedSetting != null)
             {
@@ -411,6 +440,7 @@ namespace Lornevia.FormsAndControls
             if (this.selectedSetting != null)
             {
                 bool activateOnServer = false;
+                bool serverSettingNotAvailable = false;
 
                 if (this.client && this.serverConnected)
                 {
@@ -425,7 +455,7 @@ namespace Lornevia.FormsAndControls
                 try
                 {
                     // The local state is activated first; if it throws, the server activation is
-                    // skipped and the failure is only logged.
+                    // skipped, the failure is logged and shown, and the buttons stay as they are.
                     this.stateFileManager.ActivateState(this.selectedSetting.Name + this.extension, false, null, false);
 
                     if (this.client && activateOnServer)
@@ -453,26 +483,33 @@ namespace Lornevia.FormsAndControls
 
                                 // A non-zero return code or an exception leaves local activation
                                 // in force and appends a "not available" note to the displayed
-                                // server name.
+                                // server name, once the names have been refreshed below.
                                 if (returnCode != 0)
                                 {
-                                    LastActivatedServerState += Properties.Resources.RequestedServerSettingNotAvailable;
+                                    serverSettingNotAvailable = true;
                                 }
                             }
                             catch
                             {
-                                LastActivatedServerState += Properties.Resources.RequestedServerSettingNotAvailable;
-                                MsgLog.LogDebugMessage("LastActivatedServerState text: " + LastActivatedServerState);
+                                serverSettingNotAvailable = true;
+                                MsgLog.LogDebugMessage("LastActivatedServerState text: " + LastActivatedServerState + Properties.Resources.RequestedServerSettingNotAvailable);
                             }
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
                     MsgLog.LogDebugMessage("Failed when activating state: " + this.selectedSetting.Name);
+                    messageBoxForm.Show(owner, e.Message, Properties.Resources.ActivateSettingCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
                 }
 
                 FindLastActivatedState();
+
+                if (serverSettingNotAvailable)
+                {
+                    LastActivatedServerState += Properties.Resources.RequestedServerSettingNotAvailable;
+                }
 
                 // All buttons are disabled after an activation; selecting a different setting
                 // enables them again.
@@ -531,15 +568,15 @@ namespace Lornevia.FormsAndControls
                         // "A.set;B.set" shows client B and server A. Having no ';' would throw
                         // IndexOutOfRangeException.
                         this.lastActivatedState = lastActivatedState.Split(';')[1];
-                        LastActivatedState = this.lastActivatedState.Split('.')[0];
+                        LastActivatedState = System.IO.Path.GetFileNameWithoutExtension(this.lastActivatedState);
                         lastActivatedServerState = lastActivatedState.Split(';')[0];
-                        LastActivatedServerState = lastActivatedServerState.Split('.')[0];
+                        LastActivatedServerState = System.IO.Path.GetFileNameWithoutExtension(lastActivatedServerState);
                     }
                     else
                     {
-                        // Everything from the first '.' on is dropped, so a name such as "a.b.set"
-                        // appears as "a".
-                        LastActivatedState = lastActivatedState.Split('.')[0];
+                        // Only the extension is dropped, so a name such as "a.b.set" appears as
+                        // "a.b".
+                        LastActivatedState = System.IO.Path.GetFileNameWithoutExtension(lastActivatedState);
                     }
                 }
             }
@@ -558,7 +595,7 @@ namespace Lornevia.FormsAndControls
                 foreach (string settingName in settingEnumerator)
                 {
                     //Remove file extension
-                    string name = settingName.Split('.')[0];
+                    string name = System.IO.Path.GetFileNameWithoutExtension(settingName);
                     
                     //Find and convert last write time to local time
                     DateTime dateTime = FileGetLastWriteTime(GetFullSettingPath(name, isFactorySetting));

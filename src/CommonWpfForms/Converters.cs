@@ -49,13 +49,13 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
             var useValue = (bool)value;
             var targetValue = parameter.ToString();
 
-            // An unchecked button returns null, so only the button that becomes checked writes a
-            // value back. Enum.Parse throws when the parameter does not name a member of
+            // An unchecked button returns Binding.DoNothing, so only the button that becomes checked
+            // writes a value back. Enum.Parse throws when the parameter does not name a member of
             // targetType.
             if (useValue)
                 return Enum.Parse(targetType, targetValue);
 
-            return null;
+            return Binding.DoNothing;
 		}
 
 		#endregion
@@ -137,8 +137,8 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A null value throws here, before the empty check is reached.
-            var xmlString = value.ToString();
+            // A null value, like an empty string, gives no document.
+            var xmlString = value == null ? null : value.ToString();
             if (string.IsNullOrEmpty(xmlString))
                 return null;
 
@@ -171,11 +171,12 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
             foreach (var s in values)
             {
                 // Because the check looks at the text built so far, no delimiter is added while it
-                // is still empty. For example, "", "a", "b" with "," gives "a,b".
+                // is still empty. For example, "", "a", "b" with "," gives "a,b". A null value adds
+                // nothing, as an empty string does.
                 if( resultString != string.Empty )
                     resultString += delimiter;
 
-                resultString += s.ToString();
+                resultString += s == null ? string.Empty : s.ToString();
             }
 
             return resultString;

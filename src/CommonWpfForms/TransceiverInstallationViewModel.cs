@@ -250,13 +250,17 @@ namespace   Lornevia.FormsAndControls.CommonWpfForms
 		// Handle change of available local IP addresses.
 		public void availableIPs_ValueChangeEvent(object sender, ParameterProxy.ValueChangeEventArgs args)
 		{
-			// The value is a comma-separated list. Empty entries are skipped, so "a,,b" adds a and
-			// b. Entries are appended to the existing collection.
+			// The value is a comma-separated list. Empty entries are skipped, so "a,,b" gives a and
+			// b. Addresses no longer in it leave the collection, and new ones are appended once;
+			// those that stay keep their place, so a chosen address stays chosen.
 			string[] ips = args.parameterValue.ToString().Split(new char[] { ',' });
+
+			foreach (string oldIp in localIPAddresses.Except(ips).ToList())
+				localIPAddresses.Remove(oldIp);
 
 			foreach (string ip in ips)
 			{
-				if (ip.Length > 0)
+				if (ip.Length > 0 && !localIPAddresses.Contains(ip))
 					localIPAddresses.Add(ip);
 			}
 

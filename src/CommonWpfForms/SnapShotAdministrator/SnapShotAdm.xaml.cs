@@ -258,8 +258,21 @@ namespace Lornevia.FormsAndControls.CommonWpfForms.SnapShotAdministrator
         /// <returns></returns>
         public bool ReleaseServices()
         {
-            // Only the integrator and configuration are dropped. The parameter subscription, the
-            // language registration and the watcher stay in place.
+            // The folder subscription and the watcher end here; AcquireServices subscribes again.
+            // The language registration stays, as the language manager has no call to end it.
+            if (parameterServer != null)
+            {
+                int err = 0;
+                parameterServer.Unsubscribe_r(folderCookie, out err);
+                parameterServer = null;
+            }
+
+            if (watcher != null)
+            {
+                watcher.Dispose();
+                watcher = null;
+            }
+
             Integrator = null;
             ConfigStg = null;
             return true;
@@ -349,15 +362,16 @@ namespace Lornevia.FormsAndControls.CommonWpfForms.SnapShotAdministrator
         /// </summary>
         private void item_DoubleClick(object sender, RoutedEventArgs e)
         {
-            // With no selected item, the cast gives null and reading its path throws. The catch
-            // then leaves the view unchanged. If only the image load fails, the full-size view is
-            // already shown, and it is empty.
+            // With no selected item, the cast gives null and reading its path throws. When that or
+            // the image load fails, the catch logs it and leaves the list in view.
             try
             {
                 // Get the Item's Tag
                 SnapShot snapShot = (SnapShot)SnapShotListBox.SelectedItem;
 
                 string tag = snapShot.SnapShotFullName;
+                // Unlike the thumbnails, this decodes the whole file at full size.
+                image.Source = new BitmapImage(new Uri(tag));
                 
                 OpenBrowser.Visibility = Visibility.Hidden;
                 ImageView.Visibility = Visibility.Visible;
@@ -365,11 +379,10 @@ namespace Lornevia.FormsAndControls.CommonWpfForms.SnapShotAdministrator
                 captionCopy = Caption;
                 Caption = captionCopy + " " + tag;
                 Notify("Caption");
-                // Unlike the thumbnails, this decodes the whole file at full size.
-                image.Source = new BitmapImage(new Uri(tag));
             }
-            catch
+            catch (Exception ex)
             {
+                MsgLog.LogExMessage("SnapShotAdm: Cannot show the screen copy", ex, MessageType.WARNING, false);
             }
         }
 
@@ -443,7 +456,8 @@ namespace Lornevia.FormsAndControls.CommonWpfForms.SnapShotAdministrator
                     // OnFilesChanged.
                     watcher.EnableRaisingEvents = true;
 
-                    LoadImages();
+                    // The list and its images belong to the GUI thread, so they are rebuilt there.
+                    this.Dispatcher.BeginInvoke(new Action(LoadImages));
                 }
             }
             catch
