@@ -362,11 +362,11 @@ namespace Lornevia.FormsAndControls
             }
             entryList.Sort((a, b) => ListOfFiles.IndexOf(a).CompareTo(ListOfFiles.IndexOf(b)));
 
-            int firstSelectedIndex = ListOfFiles.IndexOf(entryList[entryList.Count - 1]);
+            int lastSelectedIndex = ListOfFiles.IndexOf(entryList[entryList.Count - 1]);
 
             // The check uses the last selected entry; when it is already at the bottom, nothing
             // moves.
-            if (firstSelectedIndex > (ListOfFiles.Count - 2)) { return; }
+            if (lastSelectedIndex > (ListOfFiles.Count - 2)) { return; }
 
             int lastIndexUsed = 0;
 
