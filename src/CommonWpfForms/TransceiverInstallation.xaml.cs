@@ -38,7 +38,7 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
 		}
 
 		/// <summary>
-		/// Moves the selected item/configfile in the list up one step.
+		/// Moves the selected transceiver in the list up one step.
 		/// </summary>
 		/// <param name="sender">The sender.</param>
 		/// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
@@ -48,7 +48,7 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
 		}
 
 		/// <summary>
-		/// Moves the selected item/configfile in the list down one step.
+		/// Moves the selected transceiver in the list down one step.
 		/// </summary>
 		/// <param name="sender">The sender.</param>
 		/// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
