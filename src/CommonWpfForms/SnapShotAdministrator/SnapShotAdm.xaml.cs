@@ -356,28 +356,28 @@ namespace Lornevia.FormsAndControls.CommonWpfForms.SnapShotAdministrator
             BackButtonLabel = Properties.Resources.BackButton;
             Notify("BackButtonLabel");
         }
-        string captionCopy = "";
         /// <summary>
         /// Holds the caption from before the file path is appended, so Back can restore it.
         /// </summary>
+        string captionCopy = "";
         private void item_DoubleClick(object sender, RoutedEventArgs e)
         {
             // With no selected item, the cast gives null and reading its path throws. When that or
             // the image load fails, the catch logs it and leaves the list in view.
             try
             {
-                // Get the Item's Tag
+                // Get the selected screen copy
                 SnapShot snapShot = (SnapShot)SnapShotListBox.SelectedItem;
 
-                string tag = snapShot.SnapShotFullName;
+                string fullName = snapShot.SnapShotFullName;
                 // Unlike the thumbnails, this decodes the whole file at full size.
-                image.Source = new BitmapImage(new Uri(tag));
+                image.Source = new BitmapImage(new Uri(fullName));
                 
                 OpenBrowser.Visibility = Visibility.Hidden;
                 ImageView.Visibility = Visibility.Visible;
                 BackButton.Visibility = Visibility.Visible;
                 captionCopy = Caption;
-                Caption = captionCopy + " " + tag;
+                Caption = captionCopy + " " + fullName;
                 Notify("Caption");
             }
             catch (Exception ex)
