@@ -146,9 +146,7 @@ namespace Lornevia.FormsAndControls.CommonWpfForms
 				// and back to Standalone becomes 1 again.
 				ParameterSyncModeFlags currentValue = (ParameterSyncModeFlags)paramSyncMode.GetValue();
 
-				SynchronizationModeEnum newMode = value;
-
-				switch (newMode)
+				switch (value)
 				{
 					case SynchronizationModeEnum.Master:
 						currentValue &= ~ParameterSyncModeFlags.Slave;

@@ -549,7 +549,6 @@ namespace   Lornevia.FormsAndControls.CommonWpfForms
 		/// </summary>
 		private Boolean ListContainsTransceiver(ObservableCollection<Transceiver> list, Transceiver transceiver)
 		{
-			list.Contains(transceiver);  // Check for duplicates as contains will only check the reference and not the actual value...
 			bool contains = false;
 
 			foreach (Transceiver tr in list)
